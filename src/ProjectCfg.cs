@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ProjectCfg
+{
+    public static bool isShowFullScreen = false;
+}

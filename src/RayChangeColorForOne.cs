@@ -1,0 +1,120 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RayChangeColorForOne : MonoBehaviour
+{
+    Ray ray;
+    RaycastHit hit;
+
+    public GameObject drawPlane;
+    //获取材质
+    Renderer drawRendere;
+    public Texture2D brush1;
+    //通过创建新的纹理来改变材质
+    public Texture2D colorTexture;
+    public Color32 changeColor;
+
+    /// <summary>
+    /// Copies the plane's texture into a new writable texture of the same size, so painting never
+    /// changes the shared asset. The source must be a readable Texture2D.
+    /// </summary>
+    void Start()
+    {
+        //获取需要挠图的材质的渲染器
+        drawRendere = drawPlane.GetComponent<Renderer>();
+        //获取材质对象
+        Material material = drawRendere.material;
+        //创建一个和real等大的纹理
+        colorTexture = new Texture2D(material.mainTexture.width, material.mainTexture.height);
+        //获取material的颜色，填充到新纹理
+        colorTexture.SetPixels32(((Texture2D)material.mainTexture).GetPixels32());
+        //将新纹理赋值给材质
+        material.mainTexture = colorTexture;
+        //应用更改
+        colorTexture.Apply();
+    }
+    void Update()
+    {
+        //按下鼠标左键
+        if (Input.GetMouseButton(0))
+        {
+            //创建一条射线
+            ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            //是否射线撞击到了collider
+            if (Physics.Raycast(ray, out hit))
+            {
+                //获取撞击点的贴图坐标
+                Vector2 pixelUV = hit.textureCoord;
+                //知道了贴图的位置，剩下的与之前一样了
+                int width = colorTexture.width;
+                int height = colorTexture.height;
+
+
+                // Converts the hit UV to pixel coordinates. Example: UV (0.5, 0.25) on 512x256
+                // gives (256, 64).
+                Vector2 coord = new Vector2((int)(pixelUV.x * width), (int)(pixelUV.y * height));
+
+                Draw(coord, colorTexture, brush1, changeColor);
+                Debug.Log(  GetTextureAlaph(colorTexture));
+            }
+        }
+    }
+
+    /// <summary>
+    /// 用于绘制的核心代码
+    /// </summary>
+    /// <param name="pPoint">射线撞击材质点的二维贴图坐标</param>
+    /// <param name="pTexture">需要撞击的新材质</param>
+    public void Draw(Vector2 pPoint, Texture2D pTexture, Texture2D brush, Color32 color)
+    {
+        Rect rect = new Rect(0, 0, pTexture.width, pTexture.height);
+        // 绘制中心点使与点击坐标重合
+        pPoint -= new Vector2(brush.width / 2, brush.height / 2);
+        int originX = Mathf.FloorToInt(pPoint.x);
+        int originY = Mathf.FloorToInt(pPoint.y);
+
+        for (int x = 0; x < brush.width; x++)
+        {
+            for (int y = 0; y < brush.height; y++)
+            {
+                Vector2 currPos = new Vector2(originX + x, originY + y);
+
+                // 如果出了边界则忽略
+                if (!rect.Contains(currPos)) continue;
+
+                Color color2 = brush.GetPixel(x, y);
+                // 如果笔刷透明度小于等于0.8则忽略
+                if (color2.a <= 0.8f) continue;
+
+                pTexture.SetPixel(originX + x, originY + y, color);
+            }
+        }
+        pTexture.Apply();
+    }
+
+
+    /// <summary>
+    /// Returns the fraction of pixels with alpha exactly 0. An empty texture gives NaN.
+    /// </summary>
+    public float GetTextureAlaph(Texture2D texture)
+    {
+        Color[] colors = texture.GetPixels();
+
+        int allCount = colors.Length; //总数
+        int noBestFlag = 0;
+
+        for (int j = 0; j < allCount; j++)
+        {
+            if (colors[j].a == 0)
+            {
+                noBestFlag++;
+                continue;
+            }
+        }
+
+        float preaset = 1.0f * noBestFlag / allCount;
+        return preaset;//剩余的百分比
+
+    }
+
+}
