@@ -8,7 +8,8 @@ public class BMSCtrler
 {
 
     static string app_name = SDKConst.BMS_APP_NAME;
-    const string baseUrl = "https://game.example";
+    /// Points at the BMS server; a test sets it to a server on this machine.
+    public static string baseUrl = "https://game.example";
     const string baseUrl_debug = "https://t3game.example";
     const string USER_BEHAVIOR_LOG = "/statistics/user_behavior_log";
     const string SAVE_OP_DATA = "/common/user_op/save_op_data";
@@ -98,9 +99,9 @@ public class BMSCtrler
     /// </summary>
     async void GetLaunchConfig()
     {
-        Debug.Log("GetLaunchConfig url:https://game.example/common/config/info?app_name="+app_name+"&version="+bmsVersion);
+        Debug.Log("GetLaunchConfig url:"+baseUrl+LAUNCH_CONFIG+"?app_name="+app_name+"&version="+bmsVersion);
         // The HTTP call is outside the try, so a network exception escapes the async void method.
-        string res = await HTTP.Get($"https://game.example/common/config/info?app_name={app_name}&version={bmsVersion}");
+        string res = await HTTP.Get($"{baseUrl}{LAUNCH_CONFIG}?app_name={app_name}&version={bmsVersion}");
         try
         {
             var arr = JsonUtility.FromJson<BmsRsp<BmsLaunchConfigVersion[]>>(res).data;

@@ -1,6 +1,13 @@
 using UnityEngine;
 using System;
 
+/// <summary>
+/// An ad network that Main can hold as its adCtrl.
+/// </summary>
+public interface IADCtrler
+{
+}
+
 // 穿山甲接口
 public class CSJCtrler : IADCtrler
 {
@@ -193,6 +200,18 @@ public class CSJCtrler : IADCtrler
     AndroidJavaObject _ajc;
 
     int showBannerCount;
+}
+
+public enum ADType
+{
+    Banner,
+    VideoSkipable,
+    Video
+}
+
+public enum ADFailReason
+{
+    Error
 }
 
 public class ADResult

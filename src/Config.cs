@@ -57,6 +57,29 @@ public class GameTaskData
     public float offsetZ = 0;
 }
 
+/// <summary>
+/// Stored as integers in config.json, so the order of the values must not change. Types other than
+/// ScrewOn, CloseHousing and ReplaceGlassOn create their own items.
+/// </summary>
+public enum TASK_TYPE
+{
+    ScrewOff,
+    ScrewOn,
+    OpenHousing,
+    CloseHousing,
+    ReplaceGlassOff,
+    ReplaceGlassOn,
+    Replace,
+    Clean
+}
+
+/// <summary>
+/// Read from config.json into GameTaskData.focusType.
+/// </summary>
+public enum FOCUS_TYPE
+{
+}
+
 [System.Serializable]
 public class SingleTaskData
 {

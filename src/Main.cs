@@ -74,3 +74,10 @@ public class Main : MonoBehaviour
 
     }
 }
+
+/// <summary>
+/// Umeng controller that Main can hold as umCtrl.
+/// </summary>
+public class UMCtrler
+{
+}

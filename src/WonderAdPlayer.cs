@@ -1,6 +1,13 @@
 using System;
 using UnityEngine;
 
+/// <summary>
+/// An ad player, such as the one Main holds as adPlayer.
+/// </summary>
+public interface IADPlayer
+{
+}
+
 public class WonderAdPlayer : IADPlayer
 {
     public void CheckRewardAD()

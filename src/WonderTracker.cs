@@ -1,5 +1,12 @@
 using UnityEngine;
 
+/// <summary>
+/// An event tracker, such as the one Main holds as tracler.
+/// </summary>
+public interface ITracker
+{
+}
+
 public class WonderTracker : ITracker
 {
     AndroidJavaObject _ajc = new AndroidJavaObject("com.wonder.unionsdk.UnionSdkUtils");
