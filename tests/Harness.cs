@@ -58,7 +58,7 @@ static class Harness
     {
         string prefsFile = NewPrefsFile();
         Boot(prefsFile);
-        User.curLevel = level;
+        CurrentUser.curLevel = level;
         DataManager.GetInstance().SaveData();
         Boot(prefsFile);
     }
@@ -77,7 +77,7 @@ static class Harness
     }
 
     public static GameCtrl Ctrl { get { return GameManager.GetInstance().GetCurGameCtrl(); } }
-    public static User User { get { return DataManager.GetInstance().user; } }
+    public static User CurrentUser { get { return DataManager.GetInstance().user; } }
 
     public static T Piece<T>(int task, int single, int item = 0) where T : BaseGameStep
     {
