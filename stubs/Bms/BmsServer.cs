@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -15,6 +14,7 @@ public sealed class BmsServer : IDisposable
     readonly HttpListener listener = new HttpListener();
     readonly Dictionary<string, List<string>> configs = new Dictionary<string, List<string>>();
     readonly List<string> savedOps = new List<string>();
+    readonly List<string> configQueries = new List<string>();
 
     public BmsServer()
     {
@@ -60,6 +60,17 @@ public sealed class BmsServer : IDisposable
         }
     }
 
+    /// <summary>
+    /// The queries of the launch config requests answered, in order.
+    /// </summary>
+    public string[] ConfigQueries()
+    {
+        lock (configQueries)
+        {
+            return configQueries.ToArray();
+        }
+    }
+
     async Task Serve()
     {
         while (listener.IsListening)
@@ -89,6 +100,10 @@ public sealed class BmsServer : IDisposable
             {
                 List<string> entries = configs.TryGetValue(appName, out List<string> found) ? found : new List<string>();
                 body = "{\"code\":0,\"msg\":\"\",\"data\":[" + string.Join(",", entries) + "]}";
+            }
+            lock (configQueries)
+            {
+                configQueries.Add(request.Url.Query);
             }
             status = 200;
         }
