@@ -84,13 +84,13 @@ namespace UnityEngine
         /// <summary>
         /// Listing typeof(RectTransform) gives the object a RectTransform, as UI objects have.
         /// </summary>
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name, params Type[] componentTypes)
         {
             this.name = name;
-            transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
+            transform = componentTypes.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Attach(transform);
             Engine.roots.Add(this);
-            foreach (Type type in components.Where(type => type != typeof(RectTransform)))
+            foreach (Type type in componentTypes.Where(type => type != typeof(RectTransform)))
             {
                 AddComponent(type);
             }
