@@ -45,14 +45,14 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             var map = new Dictionary<Object, Object>();
-            var made = new List<Component>();
-            GameObject copy = GameObject.CloneTree(source, parent, map, made);
+            var copied = new List<Component>();
+            GameObject copy = GameObject.CloneTree(source, parent, map, copied);
             copy.name = source.name + "(Clone)";
-            foreach (KeyValuePair<Object, Object> pair in map.Where(pair => made.Contains(pair.Value)))
+            foreach (Component component in copied)
             {
-                GameObject.CopyFields(pair.Key, (Component)pair.Value, map);
+                GameObject.CopyFields(component, (Component)map[component], map);
             }
-            foreach (MonoBehaviour behaviour in made.OfType<MonoBehaviour>())
+            foreach (MonoBehaviour behaviour in copied.Select(component => map[component]).OfType<MonoBehaviour>())
             {
                 Engine.Send(behaviour, "Awake");
             }
@@ -170,7 +170,7 @@ namespace UnityEngine
             }
         }
 
-        internal static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> made)
+        internal static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> copied)
         {
             GameObject go = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             go.tag = source.tag;
@@ -187,11 +187,11 @@ namespace UnityEngine
                 Component copy = (Component)Activator.CreateInstance(component.GetType());
                 go.Attach(copy);
                 map[component] = copy;
-                made.Add(copy);
+                copied.Add(component);
             }
             foreach (Transform child in source.transform.children)
             {
-                CloneTree(child.gameObject, go.transform, map, made);
+                CloneTree(child.gameObject, go.transform, map, copied);
             }
             return go;
         }
@@ -200,7 +200,7 @@ namespace UnityEngine
         /// Copies every field below Component, except the engine's own bookkeeping, which is
         /// marked NonSerialized.
         /// </summary>
-        internal static void CopyFields(Object source, Component copy, Dictionary<Object, Object> map)
+        internal static void CopyFields(Component source, Component copy, Dictionary<Object, Object> map)
         {
             for (Type type = source.GetType(); type != typeof(Component); type = type.BaseType)
             {

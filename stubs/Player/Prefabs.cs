@@ -35,7 +35,7 @@ static class Prefabs
     {
         PhoneCtrl phone = new GameObject("Phone").AddComponent<PhoneCtrl>();
         phone.animator = phone.gameObject.AddComponent<Animator>();
-        Transform main = Node("Main", phone.transform, 0, 0, 0, true).transform;
+        Transform main = Device(phone);
         phone.screenRender = Node("Screen", main, 0, 0.1f, 0, true).AddComponent<MeshRenderer>();
         phone.goodMat = new Material { name = "ScreenGood" };
         phone.badMat = new Material { name = "ScreenCracked" };
@@ -45,35 +45,40 @@ static class Prefabs
         Anchor(main, "GlassPoint", 0, 1, 0);
         Anchor(main, "Screw_1", -1, 0.8f, 2);
         Anchor(main, "Screw_2", 1, 0.8f, -2);
-        Node("Replace_1", phone.transform, -6, 0, 0, true);
-        Add(phone);
     }
 
     static void Watch()
     {
         WatchCtrl watch = new GameObject("Watch").AddComponent<WatchCtrl>();
         watch.animator = watch.gameObject.AddComponent<Animator>();
-        Transform main = Node("Main", watch.transform, 0, 0, 0, true).transform;
+        Transform main = Device(watch);
         Anchor(main, "Case", 0, 0.5f, 0);
         Anchor(main, "Strap_1", 0, 0.2f, 4);
         Anchor(main, "Rust", -0.5f, 0.1f, -0.5f);
-        Node("Replace_1", watch.transform, -6, 0, 0, true);
-        Add(watch);
     }
 
     static void GameBoy()
     {
         GameBoyCtrl gameBoy = new GameObject("GameBoy").AddComponent<GameBoyCtrl>();
         gameBoy.animator = gameBoy.gameObject.AddComponent<Animator>();
-        Transform main = Node("Main", gameBoy.transform, 0, 0, 0, true).transform;
+        Transform main = Device(gameBoy);
         Anchor(main, "Battery", 0, 0.2f, 0);
         Anchor(main, "Back", 0, 0.5f, 0);
         Anchor(main, "Screw_1", -1.5f, 0.8f, 2.5f);
         Anchor(main, "Screw_2", 1.5f, 0.8f, 2.5f);
         Anchor(main, "Screw_3", -1.5f, 0.8f, -2.5f);
         Anchor(main, "Screw_4", 1.5f, 0.8f, -2.5f);
-        Node("Replace_1", gameBoy.transform, -6, 0, 0, true);
-        Add(gameBoy);
+    }
+
+    /// <summary>
+    /// Gives the device its "Main" child, which holds the anchors, and its spare part's place
+    /// Replace_1, and makes it a prefab. Returns "Main".
+    /// </summary>
+    static Transform Device(ItemCtrl device)
+    {
+        Node("Replace_1", device.transform, -6, 0, 0, true);
+        Add(device);
+        return Node("Main", device.transform, 0, 0, 0, true).transform;
     }
 
     /// <summary>
