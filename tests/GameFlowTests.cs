@@ -1,5 +1,4 @@
 using System.Linq;
-using com.wonder.unionsdk;
 using UnityEngine;
 using Xunit;
 using static Harness;
@@ -19,7 +18,7 @@ public class GameFlowTests
         Assert.Equal(new[] { 2, 1, 2 }, Ctrl.levelGameStepCtrls.Select(task => task.Count));
         Assert.Equal(2, Ctrl.screws.Count);
         Assert.Equal("Replace_1", Piece<ReplacePhoneNewStep>(1, 0, 1).transform.parent.name);
-        Assert.Equal(new[] { "0", "1", "100", "300" }, new[] { Text("Money"), Text("Day"), Text("WinMoney_1"), Text("WinMoney_2") });
+        Assert.Equal(new[] { "0", "1" }, new[] { Text("Money"), Text("Day") });
     }
 
     [Fact]
@@ -99,6 +98,7 @@ public class GameFlowTests
         Run(Win);
 
         Assert.True(Active("WinUI"));
+        Assert.Equal(new[] { "100", "300" }, new[] { Text("WinMoney_1"), Text("WinMoney_2") });
         Assert.Contains("Log: [UnionSdkUtils] showInterstitial", Log);
         Assert.Equal(0, DataManager.GetInstance().playCount);
     }
@@ -180,15 +180,6 @@ public class GameFlowTests
 
         Assert.Equal(new[] { "100", "2" }, new[] { Text("Money"), Text("Day") });
         Assert.Equal("ScreenCracked", Ctrl.itemCtrl.screenRender.material.name);
-    }
-
-    [Fact]
-    public void TrackerEventReachesTheSdk()
-    {
-        Boot();
-        Main.GetInstance().tracler.CallEvent("level_start");
-
-        Assert.Equal(new[] { "level_start" }, UnionSdkUtils.events);
     }
 
     [Fact]

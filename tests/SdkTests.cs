@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using com.wonder.unionsdk;
 using com.yw.csjsdklib;
 using UnityEngine;
 using Xunit;
 using static Harness;
 
 /// <summary>
-/// The CSJ ad controller, the BMS launch config and the HTTP helpers, run as their callers run
-/// them: in the frame loop, against the stand-ins.
+/// The CSJ ad controller, the BMS launch config, the HTTP helpers and the tracker, run as their
+/// callers run them: in the frame loop, against the stand-ins.
 /// </summary>
 public class SdkTests
 {
@@ -139,5 +140,14 @@ public class SdkTests
 
         Assert.Contains(Log, line => line.StartsWith("Exception: HttpRequestException") || line.StartsWith("Exception: WebException"));
         Assert.False(ProjectCfg.isShowFullScreen);
+    }
+
+    [Fact]
+    public void TrackerEventReachesTheSdk()
+    {
+        Boot();
+        Main.GetInstance().tracler.CallEvent("level_start");
+
+        Assert.Equal(new[] { "level_start" }, UnionSdkUtils.events);
     }
 }

@@ -31,10 +31,10 @@ static class Scenes
         ui.gameUI = Node("GameUI", canvas.transform, true);
         ui.money = Label("Money", ui.gameUI);
         ui.day = Label("Day", ui.gameUI);
-        ui.winMoney_1 = Label("WinMoney_1", ui.gameUI);
-        ui.winMoney_2 = Label("WinMoney_2", ui.gameUI);
         ui.winUI = Node("WinUI", canvas.transform, false);
         ui.money2 = Label("Money2", ui.winUI);
+        ui.winMoney_1 = Label("WinMoney_1", ui.winUI);
+        ui.winMoney_2 = Label("WinMoney_2", ui.winUI);
         ui.guideRoots = Enumerable.Range(0, 11).Select(i => Node("Guide_" + i, canvas.transform, false)).ToList();
 
         GameObject recycle = new GameObject("Recycle");
