@@ -105,13 +105,8 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-        public int samples { get; private set; }
-        public float length { get { return frequency == 0 ? 0 : (float)samples / frequency; } }
-
         /// <summary>
-        /// Reads a PCM WAV file's header; null when the file is missing or not a WAV file.
+        /// Checks the WAV file's header; null when the file is missing or not a WAV file.
         /// </summary>
         internal static AudioClip FromWav(string file)
         {
@@ -120,10 +115,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            int channels = BitConverter.ToInt16(data, 22);
-            int bits = BitConverter.ToInt16(data, 34);
-            int dataSize = BitConverter.ToInt32(data, 40);
-            return new AudioClip { channels = channels, frequency = BitConverter.ToInt32(data, 24), samples = dataSize / Math.Max(1, channels * bits / 8) };
+            return new AudioClip();
         }
     }
 
@@ -146,11 +138,6 @@ namespace UnityEngine
             this.height = height;
             pixels = new Color32[width * height];
         }
-
-        /// <summary>
-        /// Counts the Apply calls, as the engine counts texture updates.
-        /// </summary>
-        public uint updateCount { get; private set; }
 
         /// <summary>
         /// Coordinates outside the texture are clamped to its edge.
@@ -190,9 +177,11 @@ namespace UnityEngine
             pixels = (Color32[])colors.Clone();
         }
 
+        /// <summary>
+        /// Nothing is drawn, so there is nothing to upload.
+        /// </summary>
         public void Apply()
         {
-            updateCount++;
         }
     }
 

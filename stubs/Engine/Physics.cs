@@ -161,9 +161,12 @@ namespace UnityEngine
         {
             List<Collider> colliders = ActiveColliders().ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (Collider trigger in colliders.Where(c => c.isTrigger && c.GetBounds(out _, out _)))
+            foreach (Collider trigger in colliders.Where(c => c.isTrigger))
             {
-                trigger.GetBounds(out Vector3 min, out Vector3 max);
+                if (!trigger.GetBounds(out Vector3 min, out Vector3 max))
+                {
+                    continue;
+                }
                 foreach (Collider other in colliders.Where(c => c.gameObject != trigger.gameObject))
                 {
                     if (other.GetBounds(out Vector3 otherMin, out Vector3 otherMax)
