@@ -29,8 +29,6 @@ namespace UnityEngine
         /// Every frame, FixedUpdate's included, is 0.02 s.
         /// </summary>
         public static float deltaTime { get { return Engine.DeltaTime; } }
-        public static float time { get { return Engine.time; } }
-        public static int frameCount { get { return Engine.frameCount; } }
     }
 
     public enum LogType

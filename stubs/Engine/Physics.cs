@@ -17,14 +17,12 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
         internal override bool GetBounds(out Vector3 min, out Vector3 max)
         {
-            Vector3 middle = transform.position + center;
-            min = middle - size / 2;
-            max = middle + size / 2;
+            min = transform.position - size / 2;
+            max = transform.position + size / 2;
             return true;
         }
     }
