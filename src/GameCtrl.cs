@@ -217,12 +217,13 @@ public class GameCtrl : MonoBehaviour
                 }
                 else if (std.type == TASK_TYPE.ScrewOn)
                 {
-                    // Reuses every screw removed so far; one ScrewOff later in the level would add
-                    // its screws too.
+                    // Reuses every screw removed since the last ScrewOn, so a later ScrewOff and
+                    // ScrewOn pair takes only its own screws.
                     for (int m = 0; m < screws.Count; m++)
                     {
                         singleTask.Add(screws[m]);
                     }
+                    screws.Clear();
                 }
                 else if (std.type == TASK_TYPE.CloseHousing)
                 {

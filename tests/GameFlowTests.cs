@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,7 +17,7 @@ public class GameFlowTests
         Assert.Equal("Scenes/Game", Engine.activeScene);
         Assert.IsType<PhoneCtrl>(Ctrl.itemCtrl);
         Assert.Equal(new[] { 2, 1, 2 }, Ctrl.levelGameStepCtrls.Select(task => task.Count));
-        Assert.Equal(2, Ctrl.screws.Count);
+        Assert.Equal(Ctrl.levelGameStepCtrls[0][0], Ctrl.levelGameStepCtrls[2][1]);
         Assert.Equal("Replace_1", Piece<ReplacePhoneNewStep>(1, 0, 1).transform.parent.name);
         Assert.Equal(new[] { "0", "1" }, new[] { Text("Money"), Text("Day") });
     }
@@ -183,12 +184,25 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void ScrewOnReusesEveryRemovedScrew()
+    public void ScrewOnDrivesInTheScrewsRemovedSinceTheLastScrewOn()
     {
-        BootAt(3);
+        // Level 3 as two pairs: the top screws out, the back off, the top screws in, the bottom
+        // ones out, the back on and the bottom screws in.
+        BootAt(3, json =>
+        {
+            List<TaskItem> screws = json.singleTaskDic["L3_S12"].taskItemList;
+            json.singleTaskDic["L3_S12"].taskItemList = screws.GetRange(0, 2);
+            json.singleTaskDic.Add("Bottom", new SingleTaskData { _id = "Bottom", type = TASK_TYPE.ScrewOff, taskItemList = screws.GetRange(2, 2) });
+            json.gameTaskDic["L3_T1"].taskIdList = new List<string> { "L3_S16", "Bottom" };
+            json.gameTaskDic["L3_T2"].taskIdList = new List<string> { "L3_S15", "L3_S16" };
+        });
+        string[] top = { "press -1.5 2.5", "frames 12", "release", "press 1.5 2.5", "frames 12", "release", "wait 1.1" };
+        string[] bottom = { "press -1.5 -2.5", "frames 12", "release", "press 1.5 -2.5", "frames 12", "release", "wait 1.1" };
+        string[] backOffPastTheBottomScrews = { "press 0 1", "drag 0 -3 4", "release", "wait 1.1" };
+        Run(Start, top, backOffPastTheBottomScrews, top, bottom, ConsoleBackOn, bottom, Win);
 
-        Assert.Equal(4, Ctrl.screws.Count);
-        Assert.Equal(Ctrl.screws, Ctrl.levelGameStepCtrls[2][1]);
+        Assert.Equal(2, Ctrl.levelGameStepCtrls[2][1].Count);
+        Assert.True(Active("WinUI"));
     }
 
     [Fact]

@@ -52,15 +52,20 @@ static class Harness
     }
 
     /// <summary>
-    /// Starts at the saved level, saved by the game itself on an earlier start.
+    /// Starts at the saved level, saved by the game itself on an earlier start. changeConfig runs
+    /// once Main has read the config, before the level is built.
     /// </summary>
-    public static void BootAt(int level)
+    public static void BootAt(int level, Action<JsonManager> changeConfig = null)
     {
         string prefsFile = NewPrefsFile();
         Boot(prefsFile);
         CurrentUser.curLevel = level;
         DataManager.GetInstance().SaveData();
-        Boot(prefsFile);
+        Reset(prefsFile);
+        Player.Boot(prefsFile);
+        Run("frames 1");
+        changeConfig?.Invoke(JsonManager.GetInstance());
+        Run("frames 9");
     }
 
     public static void Run(params string[] commands)
