@@ -45,8 +45,10 @@ public class ResouresManager : MonoBehaviour
     {
         if (resAssetDic.ContainsKey(key))
         {
-            Resources.UnloadAsset(resAssetDic[key]);
             resAssetDic.Remove(key);
+            // The cached prefabs are GameObjects, which UnloadAsset refuses; dropping the reference
+            // lets UnloadUnusedAssets free them.
+            Resources.UnloadUnusedAssets();
         }
     }
 
@@ -100,7 +102,7 @@ public class ResouresManager : MonoBehaviour
             if (req.isDone && req.asset != null)
             {
                 result.succss.Add(paths[i]);
-                resAssetDic.Add(paths[i], req.asset);
+                AddRes(paths[i], req.asset);
                 Debug.Log("加载成功:" + paths[i]+",asset:"+ resAssetDic[paths[i]]);
             }
             else

@@ -28,6 +28,26 @@ public class CoreTests
     }
 
     [Fact]
+    public void OverlappingLoadsOfOnePathBothCallBackAndRemoveResReleasesThePrefab()
+    {
+        Harness.Reset();
+        Engine.AddPrefab("Pieces/A", new GameObject("A"));
+        ResouresManager manager = ResouresManager.GetInstance();
+        var results = new List<ResLoadResult>();
+        manager.LoadResAsync(new List<string> { "Pieces/A" }, results.Add);
+        manager.LoadResAsync(new List<string> { "Pieces/A" }, results.Add);
+        Engine.Frames(3);
+
+        Assert.Equal(2, results.Count);
+        Assert.All(results, result => Assert.True(result.IsLoadSuccess("Pieces/A")));
+
+        manager.RemoveRes("Pieces/A");
+
+        Assert.Null(manager.GetRes("Pieces/A"));
+        Assert.DoesNotContain(Harness.Log, line => line.StartsWith("Error"));
+    }
+
+    [Fact]
     public void SavedUserComesBackOnAFreshDataManager()
     {
         string prefs = Harness.NewPrefsFile();

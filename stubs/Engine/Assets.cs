@@ -75,8 +75,16 @@ namespace UnityEngine
             return new ResourceRequest { loaded = Load(path, typeof(T)), doneFrame = Engine.frameCount + 1 };
         }
 
+        /// <summary>
+        /// Refuses GameObjects and components with an error, as the engine does.
+        /// </summary>
         public static void UnloadAsset(Object assetToUnload)
         {
+            if (assetToUnload is GameObject || assetToUnload is Component)
+            {
+                Debug.LogError("UnloadAsset takes single assets only, not GameObjects or components: " + assetToUnload.name);
+                return;
+            }
             foreach (var key in loaded.Where(pair => ReferenceEquals(pair.Value, assetToUnload)).Select(pair => pair.Key).ToList())
             {
                 loaded.Remove(key);
