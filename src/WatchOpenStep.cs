@@ -34,6 +34,7 @@ public class WatchOpenStep : BaseGameStep
         }
 
         float dis = point.z - curPoint.z;
+        curPoint = point;
 
         // Only positive drags along z advance the clip. Dragging back does not reverse it.
         if (dis > 0)

@@ -119,8 +119,9 @@ static class Harness
     public static readonly string[] NewBoardIn = { "press -6 0.5", "drag 0 0 10", "release" };
     public static readonly string[] GlassOn = { "wait 1.1", "press 0 0", "drag 0 2", "frames 3", "release" };
 
-    // Level 2, the watch: the case pried anywhere, the strap at z 4, the rust around the middle.
-    public static readonly string[] Pry = { "press 0 -2", "drag 0 0", "frames 3", "release", "wait 1.1" };
+    // Level 2, the watch: the case pried by a drag of 6 along z anywhere, the strap at z 4, the
+    // rust around the middle.
+    public static readonly string[] Pry = { "press 0 -3", "drag 0 3 3", "release", "wait 1.1" };
     public static readonly string[] Strap = { "press -10 4", "drag 12 4 22", "wait 0.6", "drag -12 4 24", "release" };
     public static readonly string[] Scrub = { "press 3 3", "drag 2.8 2.8", "drag 3.3 2.8", "drag 3.3 3.3", "drag 2.8 3.3", "release" };
     public static readonly string[] Close = { "wait 0.6" };

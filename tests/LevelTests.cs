@@ -100,6 +100,11 @@ public class LevelTests
         WatchOpenStep watchCase = Piece<WatchOpenStep>(0, 0);
         Assert.True(watchCase.pryGO.activeSelf);
 
+        Run("press 0 -3", "drag 0 -2.5", "frames 20", "release");
+
+        Assert.True(watchCase.pryGO.activeSelf);
+        Assert.Equal(0, Ctrl.curTaskIndex);
+
         Run(Pry);
 
         Assert.False(watchCase.gameObject.activeSelf);
