@@ -158,6 +158,7 @@ public class CSJCtrler : IADCtrler
         {
             Log($"[ShowRewardVideoAd][error]");
             Debug.LogError(err);
+            OnVideoAdResult(new ADResult() { isSuccess = false, failReason = ADFailReason.Error });
         }
     }
 
@@ -172,6 +173,7 @@ public class CSJCtrler : IADCtrler
         {
             Log($"[ShowFullScrrenVideoAd][error]");
             Debug.LogError(err);
+            OnVideoAdResult(new ADResult() { isSuccess = false, failReason = ADFailReason.Error });
         }
     }
     
@@ -194,8 +196,10 @@ public class CSJCtrler : IADCtrler
         }
     }
     void RequestPermission(){
-        AndroidJavaObject jo =new AndroidJavaObject("com.wonder.utils.MUnityActivity");
-        jo.Call("RequestPermission", NAME_OF_GO_WITH_ANDRIOD_CB, "PermissionCallBack");
+        using (AndroidJavaObject jo =new AndroidJavaObject("com.wonder.utils.MUnityActivity"))
+        {
+            jo.Call("RequestPermission", NAME_OF_GO_WITH_ANDRIOD_CB, "PermissionCallBack");
+        }
     }   
     AndroidJavaObject _ajc;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using com.wonder.unionsdk;
@@ -57,6 +58,21 @@ public class SdkTests
         Assert.True(Unity2Android.bannerShown);
         csj.HideAd(ADType.Banner, "");
         Assert.False(Unity2Android.bannerShown);
+    }
+
+    [Fact]
+    public void VideoCallsThatThrowAnswerTheCallerWithAFailure()
+    {
+        Reset();
+        CSJCtrler csj = new CSJCtrler();
+        // As after a failed init: the native object is null, so each native call throws.
+        typeof(CSJCtrler).GetField("_ajc", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(csj, null);
+
+        var reports = new List<string>();
+        csj.ShowAd(ADType.Video, "", result => reports.Add("video " + result.isSuccess), null);
+        csj.ShowAd(ADType.VideoSkipable, "", result => reports.Add("skipable " + result.isSuccess), null);
+
+        Assert.Equal(new[] { "video False", "skipable False" }, reports);
     }
 
     [Fact]

@@ -13,7 +13,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly Type type;
         readonly object instance;
@@ -36,6 +36,13 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             Invoke(null, BindingFlags.Static, methodName, args);
+        }
+
+        /// <summary>
+        /// No Java reference is held here, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         void Invoke(object target, BindingFlags kind, string methodName, object[] args)
