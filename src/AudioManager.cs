@@ -26,7 +26,7 @@ public class AudioManager : MonoBehaviour
         return instance;
     }
 
-    private void Start()
+    private void Awake()
     {
         audioSource = this.gameObject.AddComponent<AudioSource>();
         DontDestroyOnLoad(this.gameObject);

@@ -57,7 +57,6 @@ public class ScriptTests
     {
         Reset();
         AudioManager audio = AudioManager.GetInstance();
-        Engine.Frame();
         audio.InitClips();
 
         audio.PlayEffect(AudioManager.ROEL_HIT_1);
