@@ -100,10 +100,9 @@ public class BMSCtrler
     async void GetLaunchConfig()
     {
         Debug.Log("GetLaunchConfig url:"+baseUrl+LAUNCH_CONFIG+"?app_name="+app_name+"&version="+bmsVersion);
-        // The HTTP call is outside the try, so a network exception escapes the async void method.
-        string res = await HTTP.Get($"{baseUrl}{LAUNCH_CONFIG}?app_name={app_name}&version={bmsVersion}");
         try
         {
+            string res = await HTTP.Get($"{baseUrl}{LAUNCH_CONFIG}?app_name={app_name}&version={bmsVersion}");
             var arr = JsonUtility.FromJson<BmsRsp<BmsLaunchConfigVersion[]>>(res).data;
             var ver = Array.Find(arr, v => v.version == bmsVersion);
             if (ver == null) return;

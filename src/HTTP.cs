@@ -1,5 +1,6 @@
 using System.Net;
 using System.IO;
+using System.Net.Http.Headers;
 using System.Threading.Tasks;
 
 public static class HTTP
@@ -46,7 +47,7 @@ public static class HTTP
 
         HttpWebResponse httpResponse = await httpRequest.GetResponseAsync() as HttpWebResponse;
         //获取服务器返回的信息
-        string encoding = httpResponse.ContentEncoding;
+        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet : null;
         if (encoding == null || encoding.Length < 1)
         {
             encoding = "UTF-8"; //默认编码
@@ -96,7 +97,7 @@ public static class HTTP
 
         HttpWebResponse httpResponse = httpRequest.GetResponse() as HttpWebResponse;
         //获取服务器返回的信息
-        string encoding = httpResponse.ContentEncoding;
+        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet : null;
         if (encoding == null || encoding.Length < 1)
         {
             encoding = "UTF-8"; //默认编码
@@ -128,7 +129,7 @@ public static class HTTP
 
         HttpWebResponse httpResponse = await httpRequest.GetResponseAsync() as HttpWebResponse;
         //获取服务器返回的信息
-        string encoding = httpResponse.ContentEncoding;
+        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet : null;
         if (encoding == null || encoding.Length < 1)
         {
             encoding = "UTF-8"; //默认编码

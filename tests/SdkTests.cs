@@ -145,16 +145,17 @@ public class SdkTests
     }
 
     [Fact]
-    public void RefusedLaunchConfigIsLoggedByTheFrameLoop()
+    public void RefusedLaunchConfigIsLoggedAndKeepsFullScreenOff()
     {
         Reset();
         BmsServer closed = new BmsServer();
         closed.Dispose();
         BMSCtrler.baseUrl = closed.BaseUrl;
         new BMSCtrler("player-1", "1.0.0");
-        FramesUntil(() => Log.Exists(line => line.StartsWith("Exception")));
+        FramesUntil(() => Log.Exists(line => line.Contains("[GetLaunchConfig][error]")));
 
-        Assert.Contains(Log, line => line.StartsWith("Exception: HttpRequestException") || line.StartsWith("Exception: WebException"));
+        Assert.Contains(Log, line => line.Contains("[GetLaunchConfig][error] System.Net.WebException"));
+        Assert.DoesNotContain(Log, line => line.StartsWith("Exception"));
         Assert.False(ProjectCfg.isShowFullScreen);
     }
 
