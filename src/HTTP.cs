@@ -47,7 +47,7 @@ public static class HTTP
 
         HttpWebResponse httpResponse = await httpRequest.GetResponseAsync() as HttpWebResponse;
         //获取服务器返回的信息
-        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet : null;
+        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet?.Trim('"') : null;
         if (encoding == null || encoding.Length < 1)
         {
             encoding = "UTF-8"; //默认编码
@@ -97,7 +97,7 @@ public static class HTTP
 
         HttpWebResponse httpResponse = httpRequest.GetResponse() as HttpWebResponse;
         //获取服务器返回的信息
-        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet : null;
+        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet?.Trim('"') : null;
         if (encoding == null || encoding.Length < 1)
         {
             encoding = "UTF-8"; //默认编码
@@ -129,7 +129,7 @@ public static class HTTP
 
         HttpWebResponse httpResponse = await httpRequest.GetResponseAsync() as HttpWebResponse;
         //获取服务器返回的信息
-        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet : null;
+        string encoding = MediaTypeHeaderValue.TryParse(httpResponse.ContentType, out MediaTypeHeaderValue type) ? type.CharSet?.Trim('"') : null;
         if (encoding == null || encoding.Length < 1)
         {
             encoding = "UTF-8"; //默认编码
