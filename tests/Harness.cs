@@ -41,19 +41,21 @@ static class Harness
     }
 
     /// <summary>
-    /// Starts the player and runs until the level is built.
+    /// Starts the player and runs until the level is built. changeConfig runs once Main has read
+    /// the config, before the level is built.
     /// </summary>
-    public static void Boot(string prefsFile = null)
+    public static void Boot(string prefsFile = null, Action<JsonManager> changeConfig = null)
     {
         prefsFile = prefsFile ?? NewPrefsFile();
         Reset(prefsFile);
         Player.Boot(prefsFile);
-        Run("frames 10");
+        Run("frames 1");
+        changeConfig?.Invoke(JsonManager.GetInstance());
+        Run("frames 9");
     }
 
     /// <summary>
-    /// Starts at the saved level, saved by the game itself on an earlier start. changeConfig runs
-    /// once Main has read the config, before the level is built.
+    /// Starts at the saved level, saved by the game itself on an earlier start.
     /// </summary>
     public static void BootAt(int level, Action<JsonManager> changeConfig = null)
     {
@@ -61,11 +63,7 @@ static class Harness
         Boot(prefsFile);
         CurrentUser.curLevel = level;
         DataManager.GetInstance().SaveData();
-        Reset(prefsFile);
-        Player.Boot(prefsFile);
-        Run("frames 1");
-        changeConfig?.Invoke(JsonManager.GetInstance());
-        Run("frames 9");
+        Boot(prefsFile, changeConfig);
     }
 
     public static void Run(params string[] commands)
