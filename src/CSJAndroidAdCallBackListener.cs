@@ -8,8 +8,8 @@ public class CSJAndroidAdCallBackListener : CallBackListenerBase<CSJAndroidAdCal
     public Action<ADResult> onResult;
     public Action<string> onPermission;
 
-    /// 需要和CSJCtrler.NAME_OF_GO_WITH_ANDRIOD_CB同步
-    public override string GAME_OBJECT_NAME { get { return CSJCtrler.NAME_OF_GO_WITH_ANDRIOD_CB; } }
+    /// 需要和CSJCtrler.NAME_OF_GO_WITH_ANDROID_CB同步
+    public override string GAME_OBJECT_NAME { get { return CSJCtrler.NAME_OF_GO_WITH_ANDROID_CB; } }
 
     /// <summary>
     /// Reports every load failure as ADFailReason.Error, whatever the native argument holds.

@@ -12,7 +12,7 @@ public interface IADCtrler
 public class CSJCtrler : IADCtrler
 {
     /// NameOfCallbackGo
-    public const string NAME_OF_GO_WITH_ANDRIOD_CB = "GameEntry";
+    public const string NAME_OF_GO_WITH_ANDROID_CB = "GameEntry";
     /// 安卓插件包名
     public const string PACKAGE_NAME = "com.yw.csjsdklib.Unity2Android";
 
@@ -71,7 +71,7 @@ public class CSJCtrler : IADCtrler
                 // Only one pending video callback is kept. A new request replaces an earlier one
                 // that has not finished yet.
                 onVideoResult = onResult;
-                ShowFullScrrenVideoAd();
+                ShowFullScreenVideoAd();
                 break;
             case ADType.Video:
                 onVideoResult = onResult;
@@ -162,16 +162,16 @@ public class CSJCtrler : IADCtrler
         }
     }
 
-    void ShowFullScrrenVideoAd()
+    void ShowFullScreenVideoAd()
     {
-        Log($"[ShowFullScrrenVideoAd]");
+        Log($"[ShowFullScreenVideoAd]");
         try
         {
             _ajc.Call("ShowFullScrrenVideoAd", SLOT_ID_FULL_SCREEN_VIDEO_AD);
         }
         catch (Exception err)
         {
-            Log($"[ShowFullScrrenVideoAd][error]");
+            Log($"[ShowFullScreenVideoAd][error]");
             Debug.LogError(err);
             OnVideoAdResult(new ADResult() { isSuccess = false, failReason = ADFailReason.Error });
         }
@@ -198,7 +198,7 @@ public class CSJCtrler : IADCtrler
     void RequestPermission(){
         using (AndroidJavaObject jo =new AndroidJavaObject("com.wonder.utils.MUnityActivity"))
         {
-            jo.Call("RequestPermission", NAME_OF_GO_WITH_ANDRIOD_CB, "PermissionCallBack");
+            jo.Call("RequestPermission", NAME_OF_GO_WITH_ANDROID_CB, "PermissionCallBack");
         }
     }   
     AndroidJavaObject _ajc;

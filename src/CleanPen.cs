@@ -72,7 +72,7 @@ public class CleanPen : BaseGameStep
                 Draw(texturePos, colorTexture, brush1, changeColor);
                 // Scans every pixel each painted frame; end 0.95 means 95 percent of pixels fully
                 // transparent.
-                if (GetTextureAlaph(colorTexture) > end && !isOver)
+                if (GetTextureAlpha(colorTexture) > end && !isOver)
                 {
                     isOver = true;
                     DoEnd();
@@ -108,7 +108,7 @@ public class CleanPen : BaseGameStep
     }
 
     //获取透明占比
-    public float GetTextureAlaph(Texture2D texture)
+    public float GetTextureAlpha(Texture2D texture)
     {
         Color[] pix = texture.GetPixels(); //把该纹理的所有颜色都赋值给数组
         int length = pix.Length;

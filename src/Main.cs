@@ -12,7 +12,7 @@ public class Main : MonoBehaviour
     public UMCtrler umCtrl;
     public BMSCtrler bmsCtrl;
     public WonderAdPlayer adPlayer;
-    public WonderTracker tracler;
+    public WonderTracker tracker;
     public static Main GetInstance()
     {
         if (instance == null)
@@ -38,7 +38,7 @@ public class Main : MonoBehaviour
 
         adPlayer = new WonderAdPlayer();
         adPlayer.Init(false);
-        tracler = new WonderTracker();
+        tracker = new WonderTracker();
 
 
         ChangeScene("Scenes/Game");

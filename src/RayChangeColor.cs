@@ -81,7 +81,7 @@ public class RayChangeColor : MonoBehaviour
                 Draw(coord, colorTexture2, brush2,changeColor2);
 
                 // Logs the share of fully transparent pixels left on the second texture.
-                Debug.Log("alaph:" + GetTextureAlaph(colorTexture2));
+                Debug.Log("alpha:" + GetTextureAlpha(colorTexture2));
             }
         }
     }
@@ -125,24 +125,24 @@ public class RayChangeColor : MonoBehaviour
     /// Returns the fraction (0 to 1) of pixels whose alpha is exactly 0. An empty texture gives
     /// 0/0, which is NaN.
     /// </summary>
-    public  float GetTextureAlaph(Texture2D texture)
+    public  float GetTextureAlpha(Texture2D texture)
     {
         Color[] colors = texture.GetPixels();
 
         int allCount = colors.Length; //总数
-        int noBestFlag = 0;
+        int transparentCount = 0;
         
         for(int j = 0; j < allCount; j++)
         {
             if(colors[j].a == 0)
             {
-                noBestFlag++;
+                transparentCount++;
                 continue;
             }
         }
 
-        float preaset = 1.0f*noBestFlag/allCount;
-        return preaset;//剩余的百分比
+        float percent = 1.0f*transparentCount/allCount;
+        return percent;//剩余的百分比
 
     }
 

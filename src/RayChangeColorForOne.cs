@@ -55,7 +55,7 @@ public class RayChangeColorForOne : MonoBehaviour
                 Vector2 coord = new Vector2((int)(pixelUV.x * width), (int)(pixelUV.y * height));
 
                 Draw(coord, colorTexture, brush1, changeColor);
-                Debug.Log(  GetTextureAlaph(colorTexture));
+                Debug.Log(  GetTextureAlpha(colorTexture));
             }
         }
     }
@@ -96,24 +96,24 @@ public class RayChangeColorForOne : MonoBehaviour
     /// <summary>
     /// Returns the fraction of pixels with alpha exactly 0. An empty texture gives NaN.
     /// </summary>
-    public float GetTextureAlaph(Texture2D texture)
+    public float GetTextureAlpha(Texture2D texture)
     {
         Color[] colors = texture.GetPixels();
 
         int allCount = colors.Length; //总数
-        int noBestFlag = 0;
+        int transparentCount = 0;
 
         for (int j = 0; j < allCount; j++)
         {
             if (colors[j].a == 0)
             {
-                noBestFlag++;
+                transparentCount++;
                 continue;
             }
         }
 
-        float preaset = 1.0f * noBestFlag / allCount;
-        return preaset;//剩余的百分比
+        float percent = 1.0f * transparentCount / allCount;
+        return percent;//剩余的百分比
 
     }
 

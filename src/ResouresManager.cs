@@ -88,9 +88,9 @@ public class ResouresManager : MonoBehaviour
         result.total = paths.Count;
         for (int i = 0; i < paths.Count; i++)
         {
-            // Paths that are already cached wait one frame and are counted in neither succss nor
+            // Paths that are already cached wait one frame and are counted in neither success nor
             // fail. For example, with 3 paths where one is cached, one loads and one is missing,
-            // the result is total 3, succss 1 and fail 1.
+            // the result is total 3, success 1 and fail 1.
             if (resAssetDic.ContainsKey(paths[i]))
             {
                 yield return 0;
@@ -101,7 +101,7 @@ public class ResouresManager : MonoBehaviour
             yield return req;
             if (req.isDone && req.asset != null)
             {
-                result.succss.Add(paths[i]);
+                result.success.Add(paths[i]);
                 AddRes(paths[i], req.asset);
                 Debug.Log("加载成功:" + paths[i]+",asset:"+ resAssetDic[paths[i]]);
             }
@@ -119,14 +119,14 @@ public class ResouresManager : MonoBehaviour
 public class ResLoadResult
 {
     public int total = 0;
-    public List<string> succss = new List<string>();
+    public List<string> success = new List<string>();
     public List<string> fail = new List<string>();
     /// <summary>
     /// Returns false for paths that were already cached before the load.
     /// </summary>
     public bool IsLoadSuccess(string key)
     {
-        if (succss.Contains(key))
+        if (success.Contains(key))
         {
             return true;
         }

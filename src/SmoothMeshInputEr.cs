@@ -50,7 +50,7 @@ public class SmoothMeshInputEr :MonoBehaviour
             {
 
                 Vector3 clickPoint = targetMeshFilter.transform.InverseTransformPoint(hit.point); //把碰撞点转化到目标网格的本地坐标系下
-                int isSmoothFinishCount = 0; //记录表面物体退完的数量
+                int smoothFinishCount = 0; //记录表面物体退完的数量
                 for (int i = 0; i < verticesCount; i++)
                 {
                     // Each targetMesh.vertices access copies the whole array, so this loop costs
@@ -71,11 +71,11 @@ public class SmoothMeshInputEr :MonoBehaviour
 
                     if(displacedVertices[i].y == 0)//退完为0
                     {
-                        isSmoothFinishCount++;
+                        smoothFinishCount++;
                     }
                 }
                 // Completion is the share of vertices at exactly y = 0, in the range 0 to 1.
-                smoothPercent = (1.0f * isSmoothFinishCount) / verticesCount;
+                smoothPercent = (1.0f * smoothFinishCount) / verticesCount;
             }
 
             //刷新物体形状

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An event tracker, such as the one Main holds as tracler.
+/// An event tracker, such as the one Main holds as tracker.
 /// </summary>
 public interface ITracker
 {

@@ -21,7 +21,7 @@ public class CoreTests
 
         ResLoadResult loaded = Assert.Single(results);
         Assert.Equal(3, loaded.total);
-        Assert.Equal(new[] { "Pieces/B" }, loaded.succss);
+        Assert.Equal(new[] { "Pieces/B" }, loaded.success);
         Assert.Equal(new[] { "Pieces/Missing" }, loaded.fail);
         Assert.False(loaded.IsLoadSuccess("Pieces/A"));
         Assert.Equal("B", manager.GetRes("Pieces/B").name);

@@ -87,7 +87,7 @@ public class LevelTests
         Assert.False(rust.gameObject.activeSelf);
         Assert.False(rust.meshCollider.enabled);
         CleanPen pen = (CleanPen)rust.cleanPen;
-        Assert.True(pen.GetTextureAlaph(pen.colorTexture) > pen.end);
+        Assert.True(pen.GetTextureAlpha(pen.colorTexture) > pen.end);
         Assert.Same(pen.colorTexture, rust.GetComponent<Renderer>().material.mainTexture);
         Assert.False(Ctrl.rayCtrl.isFullScreenMove);
     }

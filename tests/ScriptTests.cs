@@ -103,9 +103,9 @@ public class ScriptTests
         painter.changeColor = new Color32(0, 0, 0, 0);
         Hold(0, 0, 1);
 
-        Assert.Equal(4 / 64f, painter.GetTextureAlaph(painter.colorTexture));
+        Assert.Equal(4 / 64f, painter.GetTextureAlpha(painter.colorTexture));
         Assert.Same(painter.colorTexture, painter.drawPlane.GetComponent<Renderer>().material.mainTexture);
-        Assert.Equal(0, painter.GetTextureAlaph(source));
+        Assert.Equal(0, painter.GetTextureAlpha(source));
     }
 
     [Fact]

@@ -163,7 +163,7 @@ public class SdkTests
     public void TrackerEventReachesTheSdk()
     {
         Boot();
-        Main.GetInstance().tracler.CallEvent("level_start");
+        Main.GetInstance().tracker.CallEvent("level_start");
 
         Assert.Equal(new[] { "level_start" }, UnionSdkUtils.events);
     }
