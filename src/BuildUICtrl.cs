@@ -130,7 +130,7 @@ public class BuildUICtrl : MonoBehaviour
         // The order shelves, workbenchs, buildObjs matches both the buildCostList index and the
         // costTex and freeTips order.
         int[] lvs = new int[3] { DataManager.GetInstance().user.shelves, DataManager.GetInstance().user.workbenchs, DataManager.GetInstance().user.buildObjs };
-        for(int i = 0; i < 3; ++i)
+        for(int i = 0; i < lvs.Length; ++i)
         {
             costTex[i].text = JsonManager.GetInstance().buildCostList[i][lvs[i]].cost.ToString();
             // The free/ad tip appears only when the next cost is more than the current coins.

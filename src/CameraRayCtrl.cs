@@ -40,10 +40,9 @@ public class CameraRayCtrl : MonoBehaviour
                 // Copying the object's depth makes ScreenToWorldPoint land on the plane of this
                 // transform rather than on the near clip plane.
                 mousePositionOnScreen.z = screenPosition.z; //让俩个物体的Z轴数值一致 
-                mousePositionInWorld = Camera.main.ScreenToWorldPoint(mousePositionOnScreen);
-                Vector3 uiPos = new Vector3(mousePositionInWorld.x, mousePositionInWorld.y, mousePositionInWorld.z);//获得物体的屏幕鼠标三维方向坐标（此时获得的物体是世界坐标）
+                mousePositionInWorld = Camera.main.ScreenToWorldPoint(mousePositionOnScreen);//获得物体的屏幕鼠标三维方向坐标（此时获得的物体是世界坐标）
 
-                gameStep.DoRayUpdate(uiPos);
+                gameStep.DoRayUpdate(mousePositionInWorld);
             }
             else
             {

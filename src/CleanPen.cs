@@ -28,7 +28,7 @@ public class CleanPen : BaseGameStep
         // readable.
         Material mat = drawRendere.material;
         colorTexture = new Texture2D(mat.mainTexture.width, mat.mainTexture.height);
-        colorTexture.SetPixels32(((Texture2D)(mat.mainTexture)).GetPixels32());
+        colorTexture.SetPixels32(((Texture2D)mat.mainTexture).GetPixels32());
         mat.mainTexture = colorTexture;
         colorTexture.Apply();
         transform.localPosition = new Vector3(0.5f, transform.localPosition.y, 0.5f);
@@ -88,7 +88,7 @@ public class CleanPen : BaseGameStep
         //绘制范围
         Rect limitAreaRect = new Rect(0, 0, pTexture.width, pTexture.height);
         //pixel to UV.so (x,y) is the position of mouse.
-        pPoint -= new Vector2((int)(brush.width / 2), (int)(brush.height / 2));
+        pPoint -= new Vector2(brush.width / 2, brush.height / 2);
         int beginx = Mathf.FloorToInt(pPoint.x);
         int beginy = Mathf.FloorToInt(pPoint.y);
 
@@ -122,7 +122,7 @@ public class CleanPen : BaseGameStep
         }
         // Counts only exactly zero alpha, so the paint color must have alpha 0 for progress to
         // grow.
-        return (float)total * 1.0f / (float)length; //通过判断透明像素点的数量，判断该纹理的透明占比
+        return (float)total / length; //通过判断透明像素点的数量，判断该纹理的透明占比
     }
 
     public override void BackToOrigin()

@@ -50,10 +50,9 @@ public class JsonManager
         gameTaskDic = new Dictionary<string, GameTaskData>();
         singleTaskDic = new Dictionary<string, SingleTaskData>();
         // One bucket per build cost type: 0, 1 and 2.
-        List<List<BuildCostData>> costList = new List<List<BuildCostData>>();
-        costList.Add(new List<BuildCostData>());
-        costList.Add(new List<BuildCostData>());
-        costList.Add(new List<BuildCostData>());
-        buildCostList = costList;
+        buildCostList = new List<List<BuildCostData>>();
+        buildCostList.Add(new List<BuildCostData>());
+        buildCostList.Add(new List<BuildCostData>());
+        buildCostList.Add(new List<BuildCostData>());
     }
 }

@@ -112,8 +112,7 @@ public class RayChangeColorForOne : MonoBehaviour
             }
         }
 
-        float percent = 1.0f * transparentCount / allCount;
-        return percent;//剩余的百分比
+        return 1.0f * transparentCount / allCount;//剩余的百分比
 
     }
 

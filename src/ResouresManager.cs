@@ -58,7 +58,7 @@ public class ResouresManager : MonoBehaviour
     /// </summary>
     public Object GetRes(string key)
     {
-        Object res = new Object();
+        Object res;
         if (resAssetDic.TryGetValue(key,out res))
         {
             return res;
